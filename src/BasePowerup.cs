@@ -34,9 +34,8 @@ public class BasePowerup : MonoBehaviour
             if ((transform.position.y < -7) || _timePowerupObjectHasLived > 8)
             {
                 Debug.Log("powerup expired " + _timePowerupObjectHasLived + " sec" + transform.position);
-                // Removed directly here, so the player's missed callbacks in Destroy() are not
-                // sent.
-                Destroy(gameObject);
+                // Goes through Destroy(), which tells the player the power-up was missed.
+                Destroy();
             }
         }
     }

@@ -243,7 +243,7 @@ public class Player : MonoBehaviour
         isShieldEnabled = true;
         _shieldsPicked++;
         transform.Find("Shield").gameObject.SetActive(true);
-        shieldPowerup.Destroy();
+        Destroy(other.gameObject);
         Debug.Log("shield timeout" + _cumulativeShieldPowerUpTimeout);
     }
 
@@ -266,7 +266,7 @@ public class Player : MonoBehaviour
         // 3.5 + 3 = 6.5 and only the duration grows.
         effectiveSpeed = regularSpeed + speedupPowerup.GetSpeedIncrease();
         _speedupsPicked++;
-        speedupPowerup.Destroy();
+        Destroy(other.gameObject);
         Debug.Log("speedup timeout" + _cumulativeSpeedUpPowerUpTimeout);
     }
 
@@ -287,7 +287,7 @@ public class Player : MonoBehaviour
 
         isTripleShotEnabled = true;
         _tripeShotsPicked++;
-        tripleShotPowerup.Destroy();
+        Destroy(other.gameObject);
         Debug.Log("tripeshot timeout" + _cumulativeTripleShotTimeout);
     }
 
@@ -497,7 +497,7 @@ public class Player : MonoBehaviour
         datetime = datetime.Replace(":", "");
         datetime = datetime.Replace(" ", "");
         Debug.Log("attemting to persist");
-        var datapath = Application.persistentDataPath + " / " + userName;
+        var datapath = Application.persistentDataPath + "/" + userName;
         if (!Directory.Exists(datapath))
         {
             Directory.CreateDirectory(datapath);
