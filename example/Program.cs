@@ -45,7 +45,7 @@ public static class Program
 
     public static void Execute(string line, TextWriter output)
     {
-        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        var words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         switch (words.FirstOrDefault())
         {
             case null:

@@ -45,10 +45,17 @@ public class GameTests : Play
         Program.Start();
         Run("click Instructions");
         Assert.Equal(3, Engine.SceneIndex);
-        Run("click Back");
-        Assert.Equal(1, Engine.SceneIndex);
+        Program.Start();
         Run("click Quit");
         Assert.True(Engine.HasQuit);
+    }
+
+    [Fact]
+    public void InstructionsBackOpensTheMainMenu()
+    {
+        Program.Start();
+        Run("click Instructions", "click Back");
+        Assert.Equal(1, Engine.SceneIndex);
     }
 
     [Fact]
