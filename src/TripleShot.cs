@@ -13,10 +13,11 @@ public class TripleShot : MonoBehaviour
     }
 
     /// <summary>
-    /// The whole group is removed as soon as its set of child lasers changes.
+    /// The group is removed once its last child laser is gone.
     /// </summary>
     void OnTransformChildrenChanged()
     {
-        Destroy(this.gameObject);
+        if (transform.childCount == 0)
+            Destroy(this.gameObject);
     }
 }

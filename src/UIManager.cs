@@ -222,6 +222,7 @@ public class UIManager : MonoBehaviour
 
     private void RestartGame()
     {
+        Time.timeScale = 1;
         // Scene numbers are build-settings indices.
         SceneManager.LoadScene(2);
     }
@@ -241,6 +242,7 @@ public class UIManager : MonoBehaviour
 
     public void GoToMainMenu()
     {
+        Time.timeScale = 1;
         SceneManager.LoadScene(1);
     }
 

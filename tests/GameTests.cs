@@ -283,9 +283,10 @@ public class GameTests : Play
         Assert.True(Shown("RestartInstructions"));
         Run("wait 0.5");
         Assert.NotEqual(0f, GameObject.Find("HighScoreText").transform.localRotation.eulerAngles.z);
-        Run("wait 0 R", "wait 0");
+        Run("wait 0 P", "wait 0 R", "wait 0", "wait 1 RightArrow");
         Assert.Equal(2, Engine.SceneIndex);
         Assert.Equal(3, Ship.Lives);
+        Assert.Equal(3.5f, Ship.transform.position.x, 0.05f);
     }
 
     [Fact]
@@ -298,7 +299,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void PauseStopsTimeUntilResumedRestartWaitsForGameOverAndEscapeQuits()
+    public void PauseStopsTimeUntilResumedOrLeftRestartWaitsForGameOverAndEscapeQuits()
     {
         StartGame();
         var ship = Ship;
@@ -309,6 +310,8 @@ public class GameTests : Play
         Assert.False(Shown("PausePanel"));
         Assert.Equal(2, Engine.SceneIndex);
         Assert.Same(ship, Ship);
+        Assert.Equal(3.5f, Ship.transform.position.x, 0.05f);
+        Run("wait 0 P", "click MainMenu", "click Play", "wait 1 RightArrow");
         Assert.Equal(3.5f, Ship.transform.position.x, 0.05f);
         Run("wait 0 Escape");
         Assert.True(Engine.HasQuit);
