@@ -40,7 +40,7 @@ public class SpawnManager : MonoBehaviour
         {
             // Enemies appear at y = 7 with x anywhere in -8..8.
             Vector3 spawnPosition = new Vector3(Random.Range(-8f, 8f), 7f, 0f);
-            GameObject newEnemy = Instantiate(enemyPrefab, spawnPosition, Quaternion.identity, enemyContainer.transform);
+            Instantiate(enemyPrefab, spawnPosition, Quaternion.identity, enemyContainer.transform);
 
             yield return new WaitForSeconds(interval);
         }
