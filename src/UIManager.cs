@@ -9,7 +9,7 @@ public class UIManager : MonoBehaviour
     [SerializeField] private Transform canvas;
     [SerializeField] private Sprite[] livesSprites;
     private Text _scoreText;
-    private Text _ammo;
+    private Text _ammoText;
     private Image _livesDisplay;
     [SerializeField] private GameObject gameOver;
     [FormerlySerializedAs("_outOfAmmo")] [SerializeField] private GameObject outOfAmmo;
@@ -29,7 +29,7 @@ public class UIManager : MonoBehaviour
     void Start()
     {
         _scoreText = canvas.Find("ScoreText").GetComponent<Text>();
-        _ammo = canvas.Find("Ammo").GetComponent<Text>();
+        _ammoText = canvas.Find("Ammo").GetComponent<Text>();
         _livesDisplay = canvas.Find("LivesDisplay").GetComponent<Image>();
         gameOver.SetActive(false);
         outOfAmmo.SetActive(false);
@@ -71,11 +71,11 @@ public class UIManager : MonoBehaviour
 
     public void UpdateAmmo(int ammo)
     {
-        _ammo.text = "Ammo: " + ammo;
+        _ammoText.text = "Ammo: " + ammo;
         // Negative ammo is shown as 0. Every call with ammo below 1 starts another Flicker.
         if (ammo < 1)
         {
-            _ammo.text = "Ammo: " + 0;
+            _ammoText.text = "Ammo: " + 0;
             OnOutOfAmmo();
         }
     }
